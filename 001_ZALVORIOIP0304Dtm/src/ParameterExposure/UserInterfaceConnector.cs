@@ -1,0 +1,33 @@
+using System;
+using System.Collections.Generic;
+
+using MmSoftware.DtmManager.FdtIntegration;
+using MmSoftware.DtmManager.ParameterExposure;
+
+namespace ZALVORIO.IP0304.Dtm.ParameterExposure
+{
+    class UserInterfaceConnector : UserInterfaceConnectorBase
+    {
+        public UserInterfaceConnector(DeviceModelBase deviceModel) : base(deviceModel)
+        {
+        }
+
+        protected override List<System.Type> GetKnownMessageTypes()
+        {
+            return base.GetKnownMessageTypes();
+        }
+
+        protected override UiMessageHandlerBase CreateMessageHandler(int functionId)
+        {
+            // Offline parameters
+            if (functionId == 5)
+                return new OfflineUiMessageHandler(DeviceModel);
+
+            // Online parameters
+            if (functionId == 6)
+                return new OnlineUiMessageHandler(DeviceModel);
+
+            throw new ApplicationException(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Message handler for user interface function (id={0}) is not implemented.", functionId));
+        }
+    }
+}
