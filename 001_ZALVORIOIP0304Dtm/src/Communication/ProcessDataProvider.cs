@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Fdt;
 using Fdt.Datatypes;
 using Fdt.Dtm.CommonComponent.Contract.DtmOperations;
 using Fdt.Dtm.IO;
