@@ -3,6 +3,7 @@
 using System;
 using System.Globalization;
 using Fdt.Frame;
+using MmSoftware.DtmManager.Communication;
 using MmSoftware.DtmManager.FdtIntegration;
 using MmSoftware.DtmManager.Parameter;
 using MmSoftware.DtmManager.Parameter.Types;
@@ -12,11 +13,24 @@ using ZALVORIO.IP0304.Dtm.Shared;
 var device = new HartDevice(0);
 device.Data[0][1] = Constants.HmID;
 device.Data[0][2] = Constants.DeviceTypeCode;
+new byte[] { 31, 8, 116 }.CopyTo(device.Data[13], 18); // date 2016-08-31
+new byte[] { 0x44, 0x96, 0, 0 }.CopyTo(device.Data[15], 3); // upper range value 1200
+device.Data[31][3] = 0x89; // probe type: TC type K
 var frame = new FrameApplication(new HartChannel(device));
 DeviceModelBase dtm = frame.LoadDtm(typeof(DeviceModel).Assembly).DeviceModel;
 
 PrintFunctionInfo("Started");
 PrintParameters("Offline parameters", dtm.OfflineDataset);
+
+Console.WriteLine($"Connect: {dtm.CommunicationProvider.Connect()}");
+PrintFunctionInfo("Online");
+var readJob = new CommunicationJob(dtm, dtm.OnlineDataset.CreateWorkingCopy(), DtmOperationExecutionType.Blocking, null);
+foreach (var parameter in dtm.OnlineDataset.ParameterAccess.AllParameters)
+{
+    readJob.AddReadRequest(new ParameterReadRequest { ParameterId = parameter.Id });
+}
+readJob.EndExecute(readJob.BeginExecute(null, null, null));
+PrintParameters("Online parameters read from the device", dtm.OnlineDataset);
 
 void PrintParameters(string title, ParameterModelCore dataset)
 {
@@ -26,7 +40,8 @@ void PrintParameters(string title, ParameterModelCore dataset)
         string value = parameter is EnumerationParameter enumeration && enumeration.SelectedEntry != null
             ? dtm.ResourceProvider.TranslateToken(enumeration.SelectedEntry.Caption)
             : Convert.ToString(parameter.GetValue(), CultureInfo.InvariantCulture);
-        Console.WriteLine($"  {dtm.ResourceProvider.TranslateToken(parameter.Label)} = {value} {dtm.ResourceProvider.TranslateToken(parameter.Unit)}");
+        string state = parameter.IsValid ? string.Empty : $" (invalid: {parameter.ErrorInformation?.Split('\n')[0].Trim()})";
+        Console.WriteLine($"  {dtm.ResourceProvider.TranslateToken(parameter.Label)} = {value} {dtm.ResourceProvider.TranslateToken(parameter.Unit)}{state}");
     }
 }
 

@@ -13,6 +13,7 @@ namespace ZALVORIO.IP0304.Dtm.Tests
             var device = new HartDevice(pollingAddress);
             device.Data[0][1] = Constants.HmID;
             device.Data[0][2] = Constants.DeviceTypeCode;
+            new byte[] { 31, 8, 116 }.CopyTo(device.Data[13], 18); // date 2016-08-31
             return device;
         }
 

@@ -52,12 +52,12 @@ namespace Fdt.Frame
             {
                 response.Status.CommandStatus = responseCode;
             }
-            else if (WriteCommands.TryGetValue(request.CommandNumber, out target))
+            else if (WriteCommands.TryGetValue(request.CommandNumber, out target) && (request.CommandNumber != 31 || request.CommunicationData[1] == 128))
             {
                 byte[] data = (byte[])request.CommunicationData.Clone();
                 if (request.CommandNumber == 31)
                 {
-                    // The write's selector 128 is stored where the read with selector 1 returns it.
+                    // The write with selector 128 is stored where the read with selector 1 returns it.
                     data[1] = 1;
                 }
 
