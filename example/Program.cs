@@ -1,6 +1,7 @@
 // The frame's part: creates the DTM, hands it a HART channel with one device stand-in and runs the
 // jobs in order, printing what comes back.
 using System;
+using System.Buffers.Binary;
 using System.Globalization;
 using Fdt.Frame;
 using MmSoftware.DtmManager.Communication;
@@ -31,6 +32,22 @@ foreach (var parameter in dtm.OnlineDataset.ParameterAccess.AllParameters)
 }
 readJob.EndExecute(readJob.BeginExecute(null, null, null));
 PrintParameters("Online parameters read from the device", dtm.OnlineDataset);
+
+foreach (string argument in args)
+{
+    string[] pair = argument.Split('=', 2);
+    ((ParameterBase)dtm.OfflineDataset.ParameterAccess.GetParameter(pair[0])).SetValue(pair[1]);
+}
+dtm.OnlineOperations.Download();
+Console.WriteLine($"Download: damping in the device {BinaryPrimitives.ReadSingleBigEndian(device.Data[15].AsSpan(11))}");
+new byte[] { 0x3F, 0xC0, 0, 0 }.CopyTo(device.Data[15], 11); // damping 1.5 set in the device
+dtm.OnlineOperations.Upload();
+PrintParameters("Offline parameters after upload", dtm.OfflineDataset);
+Console.WriteLine("Audit trail:");
+foreach (var entry in frame.AuditTrail)
+{
+    Console.WriteLine($"  {entry.NewValue.Descriptor}: {entry.OriginalValue.Value} -> {entry.NewValue.Value} {entry.NewValue.Unit}");
+}
 
 void PrintParameters(string title, ParameterModelCore dataset)
 {

@@ -116,7 +116,7 @@ namespace ZALVORIO.IP0304.Dtm.Communication
                 var workingCopy = DeviceModel.OnlineDataset.CreateWorkingCopy();
                 _downloadCommunicationJob = new CommunicationJob(DeviceModel, workingCopy, DtmOperationExecutionType.Blocking, C("DownloadParameters"));
 
-                var onlineParameterAccess = DeviceModel.OnlineDataset.ParameterAccess;
+                var onlineParameterAccess = workingCopy.ParameterAccess;
                 var offlineParameterAccess = DeviceModel.OfflineDataset.ParameterAccess;
 
                 foreach (var onlineParameter in onlineParameterAccess.AllParameters)
