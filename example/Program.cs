@@ -4,6 +4,8 @@ using System;
 using System.Buffers.Binary;
 using System.Globalization;
 using Fdt.Frame;
+using Fdt.Dtm.CommonComponent.Infrastructure.DtmOperations;
+using Fdt.Hart;
 using MmSoftware.DtmManager.Communication;
 using MmSoftware.DtmManager.FdtIntegration;
 using MmSoftware.DtmManager.Parameter;
@@ -47,6 +49,12 @@ Console.WriteLine("Audit trail:");
 foreach (var entry in frame.AuditTrail)
 {
     Console.WriteLine($"  {entry.NewValue.Descriptor}: {entry.OriginalValue.Value} -> {entry.NewValue.Value} {entry.NewValue.Unit}");
+}
+
+var scan = dtm.HardwareInformation.BeginHardwareScan(HartBasicInfo.ProtocolId, new DtmOperationCancellationToken()).Result;
+foreach (var found in scan.Devices)
+{
+    Console.WriteLine($"Scan: polling address {found.PollingAddress}, manufacturer {found.ManufacturerId:X2}, device type {found.DeviceType:X2}, revision {found.DeviceRevision}, id {found.DeviceId}");
 }
 
 void PrintParameters(string title, ParameterModelCore dataset)
