@@ -3,6 +3,7 @@
 using System;
 using System.Buffers.Binary;
 using System.Globalization;
+using System.IO;
 using Fdt.Frame;
 using Fdt.Dtm.CommonComponent.Infrastructure.DtmOperations;
 using Fdt.Hart;
@@ -56,6 +57,10 @@ foreach (var found in scan.Devices)
 {
     Console.WriteLine($"Scan: polling address {found.PollingAddress}, manufacturer {found.ManufacturerId:X2}, device type {found.DeviceType:X2}, revision {found.DeviceRevision}, id {found.DeviceId}");
 }
+
+string reportFolder = Directory.CreateTempSubdirectory("reports").FullName;
+Console.WriteLine($"Report 1: {dtm.Reporting.GenerateReport(1, new Uri(reportFolder))}");
+Console.WriteLine($"Report 2: {dtm.Reporting.GenerateReport(2, new Uri(reportFolder))}");
 
 void PrintParameters(string title, ParameterModelCore dataset)
 {
