@@ -4,14 +4,18 @@ using System;
 using System.Buffers.Binary;
 using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using Fdt.Frame;
 using Fdt.Dtm.CommonComponent.Infrastructure.DtmOperations;
 using Fdt.Hart;
 using MmSoftware.DtmManager.Communication;
 using MmSoftware.DtmManager.FdtIntegration;
+using MmSoftware.DtmManager.Gui.ViewModel;
 using MmSoftware.DtmManager.Parameter;
 using MmSoftware.DtmManager.Parameter.Types;
 using ZALVORIO.IP0304.Dtm;
+using ZALVORIO.IP0304.Dtm.Gui.OfflineUi;
 using ZALVORIO.IP0304.Dtm.Shared;
 
 var device = new HartDevice(0);
@@ -61,6 +65,35 @@ foreach (var found in scan.Devices)
 string reportFolder = Directory.CreateTempSubdirectory("reports").FullName;
 Console.WriteLine($"Report 1: {dtm.Reporting.GenerateReport(1, new Uri(reportFolder))}");
 Console.WriteLine($"Report 2: {dtm.Reporting.GenerateReport(2, new Uri(reportFolder))}");
+
+var offlineUi = frame.OpenUiFunction(dtm.DtmComponent, typeof(OfflineParameterUiFunction).Assembly, 5);
+var offlineViewModel = (DtmUiViewModel)offlineUi.GetType().GetField("_viewModel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(offlineUi);
+PrintUi("Function 5", offlineViewModel, "Parametrs");
+frame.CloseUiFunction(dtm.DtmComponent, offlineUi);
+
+void PrintUi(string title, DtmUiViewModel viewModel, string pageId)
+{
+    Console.WriteLine(title + " pages:");
+    foreach (var node in viewModel.PageSelector.AllNodes)
+    {
+        Console.WriteLine($"  {node.Id}: {node.Text}");
+    }
+    var page = viewModel.PageSelector.AllNodes.Single(node => node.Id == pageId).Page;
+    page.PageControlLoaded();
+    Console.WriteLine($"{title} page {pageId}:");
+    foreach (ParameterControlViewModel control in page.ControlData)
+    {
+        string value = control switch
+        {
+            TextBoxControlViewModel textBox => textBox.Text,
+            ComboBoxControlViewModel comboBox => comboBox.Entries.Single(entry => entry.Key == comboBox.SelectedValue).Value,
+            CheckBoxControlViewModel checkBox => checkBox.IsChecked.ToString(),
+            _ => string.Empty
+        };
+        Console.WriteLine($"  {control.Label} = {value} {control.Unit}");
+    }
+    page.PageControlUnloaded();
+}
 
 void PrintParameters(string title, ParameterModelCore dataset)
 {

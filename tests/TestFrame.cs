@@ -1,4 +1,6 @@
+using System.Reflection;
 using Fdt.Frame;
+using MmSoftware.DtmManager.Gui;
 using MmSoftware.DtmManager.FdtIntegration;
 using ZALVORIO.IP0304.Dtm;
 using ZALVORIO.IP0304.Dtm.Shared;
@@ -25,6 +27,12 @@ namespace ZALVORIO.IP0304.Dtm.Tests
         public static DeviceModelBase Load(FrameApplication frame)
         {
             return frame.LoadDtm(typeof(DeviceModel).Assembly).DeviceModel;
+        }
+
+        /// <summary>The view model of an open UI function, as its WPF control would get it.</summary>
+        public static T ViewModel<T>(UiFunctionBase uiFunction)
+        {
+            return (T)uiFunction.GetType().GetField("_viewModel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(uiFunction);
         }
 
         public static DeviceModelBase Load(params HartDevice[] devices)

@@ -1,5 +1,5 @@
 // Plain stand-in for the FDT frame application that loads the DTM: its HART channel, its store of
-// the saved dataset and its audit trail. Not a frame; just enough for the DTM's code to run.
+// the saved dataset, its audit trail and the host of UI functions (which shows nothing). Not a frame; just enough for the DTM's code to run.
 namespace Fdt.Frame.AuditTrail
 {
     public class ParameterDescription
@@ -37,10 +37,15 @@ namespace Fdt.Frame.AuditTrail
 
 namespace Fdt.Frame
 {
+    using System;
     using System.Collections.Generic;
+    using System.Linq;
     using System.Reflection;
+    using Fdt.Dtm.CommonComponent;
     using Fdt.Dtm.CommonComponent.Contract;
+    using Fdt.Dtm.Ui;
     using Fdt.Frame.AuditTrail;
+    using MmSoftware.DtmManager.Gui;
 
     public class FrameApplication
     {
@@ -61,6 +66,37 @@ namespace Fdt.Frame
         public DtmComponent LoadDtm(Assembly dtmAssembly, string systemTag = "DTM1")
         {
             return DtmComponent.Create(this, dtmAssembly, systemTag);
+        }
+
+        /// <summary>Opens a UI function: creates the GUI assembly's class marked [DtmUserInterfaceFunction(functionId)] and links it to the DTM.</summary>
+        public UiFunctionBase OpenUiFunction(DtmComponent dtm, Assembly guiAssembly, int functionId)
+        {
+            Type[] types;
+            try
+            {
+                types = guiAssembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                // The WPF views do not load here; the UI functions do.
+                types = e.Types.Where(type => type != null).ToArray();
+            }
+
+            Type type = types.Single(t => t.GetCustomAttributes(typeof(DtmUserInterfaceFunctionAttribute), false)
+                .Cast<DtmUserInterfaceFunctionAttribute>().Any(attribute => attribute.FunctionId == functionId));
+            WpfPlaceholders.Install();
+            var uiFunction = (UiFunctionBase)Activator.CreateInstance(type);
+            UserInterfaceFunctionComponent component = null;
+            var send = dtm.DeviceModel.UserInterfaceAdapter.OpenUiFunction(functionId, events => component.RaiseDtmEvent(events));
+            component = new UserInterfaceFunctionComponent(functionId, send);
+            uiFunction.Open(component);
+            return uiFunction;
+        }
+
+        public void CloseUiFunction(DtmComponent dtm, UiFunctionBase uiFunction)
+        {
+            uiFunction.Close();
+            dtm.DeviceModel.UserInterfaceAdapter.CloseUiFunction(uiFunction.UserInterfaceFunctionComponent.FunctionId);
         }
 
         internal void SaveDataset(IDictionary<string, object> values)

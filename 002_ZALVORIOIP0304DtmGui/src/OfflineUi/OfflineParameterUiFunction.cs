@@ -49,15 +49,15 @@ public class OfflineParameterUiFunction : UiFunctionBase
 	}
 
 	/// <summary>Returns the operation mode of this FDT UI as known by the parent application.</summary>
-	/// <returns>If this DTM is online the return value will be OfflineUi.</returns>
+	/// <returns>OnlineUi for an online view model, otherwise OfflineUi.</returns>
 	protected override UiOperationMode GetOperationMode()
 	{
 		if (this._viewModel.OperationMode == OperationMode.Online)
 		{
-			return UiOperationMode.OfflineUi;
+			return UiOperationMode.OnlineUi;
 		}
 
-		return UiOperationMode.OnlineUi;
+		return UiOperationMode.OfflineUi;
 	}
 
 	/// <summary>Control is loaded and ready to use. Initialize GUI and ViewModel here.</summary>

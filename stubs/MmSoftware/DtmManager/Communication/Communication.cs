@@ -156,6 +156,25 @@ namespace MmSoftware.DtmManager.Communication
 
         public TextToken Name { get; private set; }
 
+        /// <summary>Reads and writes parameters of the online dataset on the device, and waits until done.</summary>
+        internal static void Transfer(DeviceModelBase deviceModel, IEnumerable<string> readIds, IDictionary<string, object> writeValues)
+        {
+            IWorkingCopy workingCopy = deviceModel.OnlineDataset.CreateWorkingCopy();
+            var job = new CommunicationJob(deviceModel, workingCopy, DtmOperationExecutionType.Blocking, TextToken.C("Transfer"));
+            foreach (string id in readIds)
+            {
+                job.AddReadRequest(new ParameterReadRequest { ParameterId = id });
+            }
+
+            foreach (var value in writeValues)
+            {
+                ((IValueProperties)workingCopy.ParameterAccess.GetParameter(value.Key)).SetValue(value.Value);
+                job.AddWriteRequest(new ParameterWriteRequest { ParameterId = value.Key });
+            }
+
+            job.EndExecute(job.BeginExecute(null, null, null));
+        }
+
         public void AddReadRequest(ParameterReadRequest request)
         {
             _readRequests.Add(request);

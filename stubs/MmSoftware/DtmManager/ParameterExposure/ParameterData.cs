@@ -127,20 +127,7 @@ namespace MmSoftware.DtmManager.ParameterExposure
 
         protected override void Transfer(IList<string> readIds, IList<WriteRequest> writeRequests)
         {
-            IWorkingCopy workingCopy = Dataset.CreateWorkingCopy();
-            var job = new CommunicationJob(DeviceModel, workingCopy, DtmOperationExecutionType.Blocking, C("DeviceData"));
-            foreach (string id in readIds)
-            {
-                job.AddReadRequest(new ParameterReadRequest { ParameterId = id });
-            }
-
-            foreach (WriteRequest request in writeRequests)
-            {
-                ((IValueProperties)workingCopy.ParameterAccess.GetParameter(request.Id)).SetValue(request.Value);
-                job.AddWriteRequest(new ParameterWriteRequest { ParameterId = request.Id });
-            }
-
-            job.EndExecute(job.BeginExecute(null, null, null));
+            CommunicationJob.Transfer(DeviceModel, readIds, writeRequests.ToDictionary(request => request.Id, request => request.Value));
         }
     }
 }
