@@ -16,6 +16,7 @@ using MmSoftware.DtmManager.Parameter;
 using MmSoftware.DtmManager.Parameter.Types;
 using ZALVORIO.IP0304.Dtm;
 using ZALVORIO.IP0304.Dtm.Gui.OfflineUi;
+using ZALVORIO.IP0304.Dtm.Gui.OnlineUi;
 using ZALVORIO.IP0304.Dtm.Shared;
 
 var device = new HartDevice(0);
@@ -24,6 +25,7 @@ device.Data[0][2] = Constants.DeviceTypeCode;
 new byte[] { 31, 8, 116 }.CopyTo(device.Data[13], 18); // date 2016-08-31
 new byte[] { 0x44, 0x96, 0, 0 }.CopyTo(device.Data[15], 3); // upper range value 1200
 device.Data[31][3] = 0x89; // probe type: TC type K
+device.Data[48][6] = 0x01; // status: maintenance required
 var frame = new FrameApplication(new HartChannel(device));
 DeviceModelBase dtm = frame.LoadDtm(typeof(DeviceModel).Assembly).DeviceModel;
 
@@ -70,6 +72,11 @@ var offlineUi = frame.OpenUiFunction(dtm.DtmComponent, typeof(OfflineParameterUi
 var offlineViewModel = (DtmUiViewModel)offlineUi.GetType().GetField("_viewModel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(offlineUi);
 PrintUi("Function 5", offlineViewModel, "Parametrs");
 frame.CloseUiFunction(dtm.DtmComponent, offlineUi);
+
+var onlineUi = frame.OpenUiFunction(dtm.DtmComponent, typeof(OnlineParameterUiFunction).Assembly, 6);
+var onlineViewModel = (DtmUiViewModel)onlineUi.GetType().GetField("_viewModel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(onlineUi);
+PrintUi("Function 6", onlineViewModel, "Status");
+frame.CloseUiFunction(dtm.DtmComponent, onlineUi);
 
 void PrintUi(string title, DtmUiViewModel viewModel, string pageId)
 {

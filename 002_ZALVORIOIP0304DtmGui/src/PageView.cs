@@ -54,3 +54,41 @@ public partial class OfflinePageOutputSignal
 	}
 }
 }
+
+namespace ZALVORIO.IP0304.Dtm.Gui.OnlineUi
+{
+public partial class OnlineParameterUi
+{
+	public OnlineParameterUi()
+	{
+		this.InitializeComponent();
+	}
+}
+}
+
+namespace ZALVORIO.IP0304.Dtm.Gui.OnlineUi.Pages
+{
+public partial class OnlinePageStatus
+{
+	public OnlinePageStatus()
+	{
+		this.InitializeComponent();
+	}
+}
+
+public partial class OnlinePageParametrs
+{
+	public OnlinePageParametrs()
+	{
+		this.InitializeComponent();
+	}
+}
+
+public partial class OnlinePageOutputSignal
+{
+	public OnlinePageOutputSignal()
+	{
+		this.InitializeComponent();
+	}
+}
+}
