@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using Fdt.Frame;
 using Fdt.Dtm.CommonComponent.Infrastructure.DtmOperations;
 using Fdt.Hart;
@@ -26,6 +27,7 @@ new byte[] { 31, 8, 116 }.CopyTo(device.Data[13], 18); // date 2016-08-31
 new byte[] { 0x44, 0x96, 0, 0 }.CopyTo(device.Data[15], 3); // upper range value 1200
 device.Data[31][3] = 0x89; // probe type: TC type K
 device.Data[48][6] = 0x01; // status: maintenance required
+Encoding.Latin1.GetBytes("ZALVORIO IP 0304".PadRight(32)).CopyTo(device.Data[20], 0); // long tag
 var frame = new FrameApplication(new HartChannel(device));
 DeviceModelBase dtm = frame.LoadDtm(typeof(DeviceModel).Assembly).DeviceModel;
 
@@ -51,6 +53,7 @@ dtm.OnlineOperations.Download();
 Console.WriteLine($"Download: damping in the device {BinaryPrimitives.ReadSingleBigEndian(device.Data[15].AsSpan(11))}");
 new byte[] { 0x3F, 0xC0, 0, 0 }.CopyTo(device.Data[15], 11); // damping 1.5 set in the device
 dtm.OnlineOperations.Upload();
+Console.WriteLine($"Device status: {dtm.OnlineOperations.GetDeviceStatus().Status}, transfers: {dtm.OnlineOperations.SupportedTransfers}");
 PrintParameters("Offline parameters after upload", dtm.OfflineDataset);
 Console.WriteLine("Audit trail:");
 foreach (var entry in frame.AuditTrail)
