@@ -253,18 +253,16 @@ namespace MmSoftware.DtmManager.Communication
         {
             foreach (ParameterWriteRequest request in _writeRequests.Where(r => r.ParameterOriginalValue != null))
             {
-                IParameter parameter = _workingCopy.ParameterAccess.GetParameter(request.ParameterId);
-                var baseProperties = parameter as IBaseProperties;
-                var onlineProperties = parameter as IOnlineProperties;
-                if (baseProperties == null || !baseProperties.IsValid || (onlineProperties != null && onlineProperties.IsInsecure))
+                var parameter = (ParameterBase)_workingCopy.ParameterAccess.GetParameter(request.ParameterId);
+                if (!parameter.IsValidAndSecure)
                 {
                     continue;
                 }
 
                 ResourceProvider resources = _deviceModel.ResourceProvider;
-                var newValue = new ParameterDescription(parameter.Id, Convert.ToString(((IValueProperties)parameter).GetValue()), resources.TranslateToken(baseProperties.Unit))
+                var newValue = new ParameterDescription(parameter.Id, Convert.ToString(parameter.GetValue()), resources.TranslateToken(parameter.Unit))
                 {
-                    Descriptor = resources.TranslateToken(baseProperties.Label)
+                    Descriptor = resources.TranslateToken(parameter.Label)
                 };
                 _deviceModel.DtmComponent.Frame.AuditTrail.Add(new AuditTrailEntry(request.ParameterOriginalValue, newValue));
             }

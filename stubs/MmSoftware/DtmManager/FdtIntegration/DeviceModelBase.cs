@@ -81,7 +81,7 @@ namespace MmSoftware.DtmManager.FdtIntegration
 
         public SupportedAuditTrail SupportedAuditTrail { get; private set; }
 
-        /// <summary>Function ids whose UI changes go to the audit trail, with the flag given for each.</summary>
+        /// <summary>Function ids whose UI changes go to the audit trail, and whether each holds online data.</summary>
         public IList<KeyValuePair<int, bool>> SupportedAuditTrailFunctions
         {
             get { return _auditTrailFunctions; }
@@ -228,9 +228,9 @@ namespace MmSoftware.DtmManager.FdtIntegration
             CommandFunction = commandFunction;
         }
 
-        protected void AddSupportedAuditTrailFunction(int functionId, bool flag = false)
+        protected void AddSupportedAuditTrailFunction(int functionId, bool containsOnlineData = false)
         {
-            _auditTrailFunctions.Add(new KeyValuePair<int, bool>(functionId, flag));
+            _auditTrailFunctions.Add(new KeyValuePair<int, bool>(functionId, containsOnlineData));
         }
 
         protected void SetFunctionInfo(FunctionInfo functionInfo)

@@ -95,6 +95,12 @@ namespace MmSoftware.DtmManager.Parameter.Types
             get { return !IsOnline || _isRead; }
         }
 
+        /// <summary>Valid and, online, secure: the value is known to be the device's.</summary>
+        public bool IsValidAndSecure
+        {
+            get { return IsValid && !Insecure; }
+        }
+
         public string ErrorInformation
         {
             get { return TryGetValue<string>((ushort)ParameterPropertyIds.ErrorInformationId, null); }

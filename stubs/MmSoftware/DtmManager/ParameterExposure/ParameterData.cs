@@ -80,9 +80,7 @@ namespace MmSoftware.DtmManager.ParameterExposure
                 return new ResponseInfo { Id = id, ErrorInfo = "Unknown parameter id." };
             }
 
-            var onlineProperties = parameter as IOnlineProperties;
-            bool failed = !parameter.IsValid || (onlineProperties != null && onlineProperties.IsInsecure);
-            return new ResponseInfo { Id = id, Value = parameter.GetValue(), ErrorInfo = failed ? parameter.ErrorInformation ?? "Invalid value." : null };
+            return new ResponseInfo { Id = id, Value = parameter.GetValue(), ErrorInfo = parameter.IsValidAndSecure ? null : parameter.ErrorInformation ?? "Invalid value." };
         }
 
         private TOperation Run<TOperation>(TOperation operation, System.Action<TOperation> body)
