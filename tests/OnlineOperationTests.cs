@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using Fdt.Dtm;
 using Fdt.Frame;
@@ -20,6 +21,7 @@ namespace ZALVORIO.IP0304.Dtm.Tests
             _device.Data[31][3] = 0x89; // TC type K
             _frame = TestFrame.Frame(_device);
             _model = TestFrame.Load(_frame);
+            _model.CurrentCulture = CultureInfo.GetCultureInfo("en");
             _model.CommunicationProvider.Connect();
         }
 

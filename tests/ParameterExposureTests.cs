@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Fdt;
@@ -45,6 +46,7 @@ namespace ZALVORIO.IP0304.Dtm.Tests
         public void ReportsShowTheLayoutWithTheValuesAsTheyAreWhenMade()
         {
             var model = TestFrame.Load();
+            model.CurrentCulture = CultureInfo.GetCultureInfo("en");
             string folder = Directory.CreateTempSubdirectory().FullName;
             model.OfflineDataset.ParameterAccess.GetParameter("pv_damping_value").SetProperty((ushort)ParameterPropertyIds.ValueId, 7.5f);
 
