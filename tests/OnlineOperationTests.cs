@@ -1,6 +1,8 @@
 using System.Globalization;
 using System.Linq;
 using Fdt.Dtm;
+using Fdt.Dtm.CommonComponent.Infrastructure.DtmOperations;
+using Fdt.Exceptions.DtmOperations;
 using Fdt.Frame;
 using MmSoftware.DtmManager.FdtIntegration;
 using MmSoftware.DtmManager.Parameter;
@@ -67,6 +69,17 @@ namespace ZALVORIO.IP0304.Dtm.Tests
             Assert.Equal("0", entry.OriginalValue.Value);
             Assert.Equal("2.5", entry.NewValue.Value);
             Assert.Equal("s", entry.NewValue.Unit);
+        }
+
+        [Fact]
+        public void CancelledUploadFailsAndCopiesNothing()
+        {
+            var token = new DtmOperationCancellationToken();
+            token.Cancel();
+
+            Assert.Throws<DtmOperationCanceledException>(() => _model.OnlineOperations.BeginUpload(token).Wait());
+            Assert.Equal(600f, Offline("pv_urv"));
+            Assert.Null(_frame.SavedDataset);
         }
 
         [Fact]
