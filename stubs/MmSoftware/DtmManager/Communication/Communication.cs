@@ -151,10 +151,7 @@ namespace MmSoftware.DtmManager.Communication
         {
             _deviceModel = deviceModel;
             _workingCopy = workingCopy;
-            Name = name;
         }
-
-        public TextToken Name { get; private set; }
 
         /// <summary>Reads and writes parameters of the online dataset on the device, and waits until done.</summary>
         internal static void Transfer(DeviceModelBase deviceModel, IEnumerable<string> readIds, IDictionary<string, object> writeValues)

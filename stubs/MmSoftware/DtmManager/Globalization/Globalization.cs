@@ -30,11 +30,6 @@ namespace MmSoftware.DtmManager.Globalization
         {
             return new TextToken(text, true);
         }
-
-        public override string ToString()
-        {
-            return Text;
-        }
     }
 
     public interface IResourceTranslator
