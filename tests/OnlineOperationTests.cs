@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using System.Linq;
 using Fdt.Dtm;
@@ -45,15 +46,15 @@ namespace ZALVORIO.IP0304.Dtm.Tests
         }
 
         [Fact]
-        public void UploadStopsAtAnInvalidValueAndLogsIt()
+        public void UploadFailsAtAnInvalidValueAndSavesNothing()
         {
             _device.ResponseCodes[20] = 5;
 
-            _model.OnlineOperations.Upload();
-
+            Assert.Throws<InvalidOperationException>(() => _model.OnlineOperations.Upload());
             Assert.Contains(_model.DtmComponent.Logger.Errors, error => error.Contains("long_tag"));
             Assert.Equal("TAG1    ", Offline("tag"));
             Assert.Equal(600f, Offline("pv_urv"));
+            Assert.Null(_frame.SavedDataset);
         }
 
         [Fact]

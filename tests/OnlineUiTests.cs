@@ -52,11 +52,12 @@ namespace ZALVORIO.IP0304.Dtm.Tests
         [Fact]
         public void StatusPageReadsTheDeviceFlagsCyclicallyWhileShown()
         {
-            _device.Data[48][8] = 0x04; // memory failure: bit 69
+            _device.Data[48][8] = 0x02; // standardized status 0, bit 1: memory failure
             var status = Page<OnlinePageStatusViewModel>("Status");
 
             status.PageControlLoaded();
             Assert.True(status.status_0_memory_failure.IsChecked);
+            Assert.False(status.status_0_simulation_active.IsChecked);
             Assert.False(status.maintenance_required.IsChecked);
 
             _device.Data[48][6] = 0x01;

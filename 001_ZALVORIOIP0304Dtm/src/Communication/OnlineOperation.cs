@@ -229,7 +229,7 @@ namespace ZALVORIO.IP0304.Dtm.Communication
                             ((MmSoftware.DtmManager.Parameter.Interfaces.Base.IOnlineProperties)sourceParameter).IsInsecure)
                         {
                             DeviceModel.DtmComponent.Logger.LogError(this, $"Failed to synchronize OnlineDataset and OfflineDataset, parameter {sourceParameter.Id} in OnlineDataset is invalid or insecure.");
-                            return;
+                            throw new InvalidOperationException($"Parameter {sourceParameter.Id} in OnlineDataset is invalid or insecure.");
                         }
 
                         ((MmSoftware.DtmManager.Parameter.Interfaces.Base.IValueProperties)targetParameter).SetValue(((MmSoftware.DtmManager.Parameter.Interfaces.Base.IValueProperties)sourceParameter).GetValue());

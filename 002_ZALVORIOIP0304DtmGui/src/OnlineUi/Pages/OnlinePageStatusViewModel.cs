@@ -1,8 +1,9 @@
 /*
  * Shows the device's status flags as check boxes and keeps them current while the page is visible.
  * On load it fills the boxes from cache or device and arms a one-shot timer; each tick reads the
- * refreshing controls straight from the device, and the response handler re-arms the timer one
- * second later, so a new read does not start before the previous one has answered. Unloading
+ * refreshing controls straight from the device, and the response handler (or, when the read
+ * throws, the tick itself) re-arms the timer one second later, so a new read does not start
+ * before the previous one has answered. Unloading
  * clears the shared loaded flag, which the handler checks under a lock before re-arming, so
  * polling ends after the read in flight returns. Offline-data change events also trigger a reload
  * from cache or device.
@@ -55,7 +56,14 @@ public class OnlinePageStatusViewModel : PageViewModel
 		}
 		catch
 		{
-			// Ignore exceptions in cyclic read
+			// A failed read gets no response, so the next tick is armed here.
+			lock (this._cyclicReadTimer)
+			{
+				if (this._pageLoaded)
+				{
+					this._cyclicReadTimer.Change(1000, Timeout.Infinite);
+				}
+			}
 		}
 	}
 
