@@ -30,9 +30,9 @@ public partial class OfflineParameterUi
 
 namespace ZALVORIO.IP0304.Dtm.Gui.OfflineUi.Pages
 {
-public partial class OfflinePage1
+public partial class OfflinePageInformation
 {
-	public OfflinePage1()
+	public OfflinePageInformation()
 	{
 		this.InitializeComponent();
 	}

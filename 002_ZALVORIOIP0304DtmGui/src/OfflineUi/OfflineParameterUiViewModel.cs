@@ -50,9 +50,9 @@ public class OfflineParameterUiViewModel : DtmUiViewModel
 			};
 		// Display text goes through GuiT for translation and the second argument is the node ID;
 		// Information starts selected.
-		PageSelectorItemViewModel page1 = new PageSelectorItemViewModel(this.GuiT("Information"), "Page1",
-			typeof(OfflinePage1), new OfflinePage1ViewModel(), this) { IsSelected = true };
-		PageSelectorItemViewModel Parametrs = new PageSelectorItemViewModel(this.GuiT("Configuration"), "Configuration",
+		PageSelectorItemViewModel information = new PageSelectorItemViewModel(this.GuiT("Information"), "Page1",
+			typeof(OfflinePageInformation), new OfflinePageInformationViewModel(), this) { IsSelected = true };
+		PageSelectorItemViewModel configuration = new PageSelectorItemViewModel(this.GuiT("Configuration"), "Configuration",
 			typeof(OfflinePageParametrs), new OfflinePageParametrsViewModel(), this) 
 			{
 				IsSelected = false,
@@ -60,18 +60,18 @@ public class OfflineParameterUiViewModel : DtmUiViewModel
 			};
 		// Configuration and its Parametrs child both show OfflinePageParametrs, each with its own
 		// view model instance.
-		PageSelectorItemViewModel Parametrs1 = new PageSelectorItemViewModel(this.GuiT("Parametrs"), "Parametrs",
+		PageSelectorItemViewModel parametrs = new PageSelectorItemViewModel(this.GuiT("Parametrs"), "Parametrs",
 			typeof(OfflinePageParametrs), new OfflinePageParametrsViewModel(), this) { IsSelected = false };
-		PageSelectorItemViewModel OutputSignal = new PageSelectorItemViewModel(this.GuiT("OutputSignal"), "Output signal",
+		PageSelectorItemViewModel outputSignal = new PageSelectorItemViewModel(this.GuiT("OutputSignal"), "Output signal",
 			typeof(OfflinePageOutputSignal), new OfflinePageOutputSignalViewModel(), this) { IsSelected = false };
 
 		// Assemble the page tree.
-		PageSelectorViewModel.AddNode(page1, null);
-		PageSelectorViewModel.AddNode(Parametrs, null);
-		// Nodes added with a null parent are top level; passing Parametrs.Id nests the node under
+		PageSelectorViewModel.AddNode(information, null);
+		PageSelectorViewModel.AddNode(configuration, null);
+		// Nodes added with a null parent are top level; passing configuration.Id nests the node under
 		// Configuration.
-		PageSelectorViewModel.AddNode(Parametrs1, Parametrs.Id);
-		PageSelectorViewModel.AddNode(OutputSignal, Parametrs.Id);
+		PageSelectorViewModel.AddNode(parametrs, configuration.Id);
+		PageSelectorViewModel.AddNode(outputSignal, configuration.Id);
 		
 	}
 

@@ -16,7 +16,7 @@ using MmSoftware.DtmManager.ParameterExposure;
 
 namespace ZALVORIO.IP0304.Dtm.Gui.OfflineUi.Pages
 {
-    public class OfflinePage1ViewModel : PageViewModel
+    public class OfflinePageInformationViewModel : PageViewModel
     {
         protected override void CreateControlData()
         {
