@@ -77,8 +77,7 @@ namespace ZALVORIO.IP0304.Dtm.Gui.OfflineUi.Pages
             {
                 // Only OfflineDataUpdateMessage instances cause a refresh, and each one found
                 // reloads all controls from the object model.
-                var message = customMessage as OfflineDataUpdateMessage;
-                if (message != null)
+                if (customMessage is OfflineDataUpdateMessage)
                 {
                     RefreshControlData(DataSource.DtmObjectModel);
                 }

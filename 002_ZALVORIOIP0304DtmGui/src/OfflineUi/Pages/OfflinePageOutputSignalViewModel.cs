@@ -65,8 +65,7 @@ namespace ZALVORIO.IP0304.Dtm.Gui.OfflineUi.Pages
             // and an empty batch reloads nothing.
             foreach (var customMessage in eventMessages)
             {
-                var message = customMessage as OfflineDataUpdateMessage;
-                if (message != null)
+                if (customMessage is OfflineDataUpdateMessage)
                 {
                     RefreshControlData(DataSource.DtmObjectModel);
                 }

@@ -75,10 +75,9 @@ namespace ZALVORIO.IP0304.Dtm.Gui.OfflineUi.Pages
 
             foreach (var customMessage in eventMessages)
             {
-                // The as-cast yields null for any other message type, and that message is then
-                // ignored. A batch holding several update messages refreshes once per message.
-                var message = customMessage as OfflineDataUpdateMessage;
-                if (message != null)
+                // Any other message type is ignored. A batch holding several update messages
+                // refreshes once per message.
+                if (customMessage is OfflineDataUpdateMessage)
                 {
                     RefreshControlData(DataSource.DtmObjectModel);
                 }
