@@ -34,8 +34,8 @@ using ZALVORIO.IP0304.Dtm.Communication;
 	[DtmDeviceModel()]
 	public class DeviceModel : DeviceModelBase
 	{
-		private const int OfflineFunctionId = 5;
-		private const int OnlineFunctionId = 6;
+		private const int OfflineFunctionId = Shared.Constants.OfflineParameterUiFunctionId;
+		private const int OnlineFunctionId = Shared.Constants.OnlineParameterUiFunctionId;
 
 		protected override void CreateCommunicationObjects()
 		{

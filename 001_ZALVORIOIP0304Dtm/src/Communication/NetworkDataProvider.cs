@@ -32,7 +32,7 @@ namespace ZALVORIO.IP0304.Dtm.Communication
 
         protected override Dictionary<Guid, NetworkDataInfo> InitializeNetworkDataInfo()
         {
-            var hartNetworkData = new HartNetworkData(6, HartNetworkData.PollingAddressRangeSelection.Short);
+            var hartNetworkData = new HartNetworkData(Shared.Constants.Hart6, HartNetworkData.PollingAddressRangeSelection.Short);
 
             NetworkData<HartNetworkData> networkData = new NetworkData<HartNetworkData>( 0, hartNetworkData );
             var networkDataInfo = new NetworkDataInfo(HartBasicInfo.ProtocolId, false)

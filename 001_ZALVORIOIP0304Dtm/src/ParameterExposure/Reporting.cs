@@ -25,20 +25,20 @@ namespace ZALVORIO.IP0304.Dtm.ParameterExposure
 
             // Offline parameters
             reportId = 1;
-            linkedFunctionId = 5;
+            linkedFunctionId = Shared.Constants.OfflineParameterUiFunctionId;
             CreateExecuteReport(DeviceModel.OfflineDataset, linkedFunctionId, false, reportId);
 
             // Online parameters
             reportId++;
-            linkedFunctionId = 6;
+            linkedFunctionId = Shared.Constants.OnlineParameterUiFunctionId;
             CreateExecuteReport(DeviceModel.OnlineDataset, linkedFunctionId, true, reportId);
         }
 
         private void CreateExecuteReport(ParameterModelCore parameterModel, int linkedFunctionId, bool containsOnlineData, int reportId)
         {
             // Create a standard report for specific parameterModel
-            string title = (linkedFunctionId == 6) ? "Online parameters" : "Offline parameters";
-            string description = (linkedFunctionId == 6) ? "Online parameters report" : "Offline parameters report";
+            string title = (linkedFunctionId == Shared.Constants.OnlineParameterUiFunctionId) ? "Online parameters" : "Offline parameters";
+            string description = (linkedFunctionId == Shared.Constants.OnlineParameterUiFunctionId) ? "Online parameters report" : "Offline parameters report";
 
             ExecutableReportInfo standardReport = new ExecutableReportInfo(reportId, C(title), containsOnlineData, parameterModel.CreateWorkingCopy());
             standardReport.LinkedFunctionId = linkedFunctionId;

@@ -20,11 +20,11 @@ namespace ZALVORIO.IP0304.Dtm.ParameterExposure
         protected override UiMessageHandlerBase CreateMessageHandler(int functionId)
         {
             // Offline parameters
-            if (functionId == 5)
+            if (functionId == Shared.Constants.OfflineParameterUiFunctionId)
                 return new OfflineUiMessageHandler(DeviceModel);
 
             // Online parameters
-            if (functionId == 6)
+            if (functionId == Shared.Constants.OnlineParameterUiFunctionId)
                 return new OnlineUiMessageHandler(DeviceModel);
 
             throw new ApplicationException(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Message handler for user interface function (id={0}) is not implemented.", functionId));

@@ -17,7 +17,7 @@ using Fdt.Dtm.Ui;
 using MmSoftware.DtmManager.Gui;
 using MmSoftware.DtmManager.Utils;
 
-[DtmUserInterfaceFunction(5)]
+[DtmUserInterfaceFunction(Shared.Constants.OfflineParameterUiFunctionId)]
 [DtmUserInterfaceFunctionControl(UiControlType.WindowsPresentationFoundation)]
 public class OfflineParameterUiFunction : UiFunctionBase
 {

@@ -17,7 +17,7 @@ using Fdt.Dtm.Ui;
 using MmSoftware.DtmManager.Gui;
 using MmSoftware.DtmManager.Utils;
 
-[DtmUserInterfaceFunction(6)]
+[DtmUserInterfaceFunction(Shared.Constants.OnlineParameterUiFunctionId)]
 [DtmUserInterfaceFunctionControl(UiControlType.WindowsPresentationFoundation)]
 public class OnlineParameterUiFunction : UiFunctionBase
 {
