@@ -11,6 +11,7 @@ namespace ZALVORIO.IP0304.Dtm
 	using MmSoftware.DtmManager.Parameter.Rules;
 	using MmSoftware.DtmManager.Parameter.Types;
 	using MmSoftware.DtmManager.Globalization;
+	using MmSoftware.DtmManager.StandardParameters;
 
 	/// <summary>
 	/// offlinedataset class inherits the offlineparamtermodel class and allows
@@ -19,10 +20,10 @@ namespace ZALVORIO.IP0304.Dtm
 	/// </summary>
 	class OfflineDataset : OfflineParameterModel
 	{
-	    private const ushort LabelPropertyId = 3;
-	    private const ushort ValuePropertyId = 17;
-	    private const ushort MaximumValuePropertyId = 18;
-	    private const ushort MinimumValuePropertyId = 19;
+	    private const ushort CaptionPropertyId = (ushort)ParameterPropertyIds.CaptionId;
+	    private const ushort ValuePropertyId = (ushort)ParameterPropertyIds.ValueId;
+	    private const ushort MaximumValuePropertyId = (ushort)ParameterPropertyIds.MaximumValueId;
+	    private const ushort MinimumValuePropertyId = (ushort)ParameterPropertyIds.MinimumValueId;
 
 	    private readonly DeviceModel _deviceModel;
 	    public OfflineDataset(DeviceModel deviceModel)
@@ -38,7 +39,7 @@ namespace ZALVORIO.IP0304.Dtm
 	        this.AddStringParameter("tag", T("tag"), "*ZALVORIO*", C(""), true).MaximumLength = 8;
 	        this.AddStringParameter("long_tag", T("long_tag"), "ZALVORIO/IP 0304/M1-H", C(""), true).MaximumLength = 32;
 	        this.AddStringParameter("descriptor", T("descriptor"), "IP 0304/M1-H    ", C(""), true).MaximumLength = 16;
-	        this.AddDateTimeParameter("date", T("date"), new System.DateTime(2016, 8, 31, 0, 0, 0), C(""), true);
+	        this.AddDateTimeParameter("date", T("date"), new DateTime(2016, 8, 31, 0, 0, 0), C(""), true);
 	        this.AddStringParameter("message", T("message"), "DESIGNED TO CONTROL THE SYSTEMS!", C(""), true).MaximumLength = 32;
 	        UIntOfflineParameter final_assembly_numberData = this.AddUIntParameter("final_assembly_number", T("final_assembly_number"), 0, C(""), true);
 	        final_assembly_numberData.MaximumValue = 20;
@@ -95,16 +96,16 @@ namespace ZALVORIO.IP0304.Dtm
 	        List<EnumerationEntry> entriespv_units = new List<EnumerationEntry>()
 	        {
 	            new EnumerationEntry(0, C("-")),
-	            new EnumerationEntry(32, C("°C")),
-	            new EnumerationEntry(36, T("milli_volts")),
-	            new EnumerationEntry(37, T("ohm"))
+	            new EnumerationEntry((int)UnitCode.DegreesCelsius, C("°C")),
+	            new EnumerationEntry((int)UnitCode.Millivolt, T("milli_volts")),
+	            new EnumerationEntry((int)UnitCode.Ohm, T("ohm"))
 	        };
 	        this.AddEnumParameter("pv_units", T("pv_units"), entriespv_units, entriespv_units[1], C(""), true);
 	        this.AddFloatParameter("pv_lsl", T("pv_lsl"), 0, C(""), false);
 	        this.AddFloatParameter("pv_usl", T("pv_usl"), 0, C(""), false);
 	        this.AddReferenceRule("probe_type", ValuePropertyId, "pv_units", ValuePropertyId, this.ReferenceRuleSensorTypeUnits, "");
-	        this.AddReferenceRule("pv_units", ValuePropertyId, "pv_lrv", LabelPropertyId, this.ReferenceRuleMainVaribleUnits, "");
-	        this.AddReferenceRule("pv_units", ValuePropertyId, "pv_urv", LabelPropertyId, this.ReferenceRuleMainVaribleUnits, "");
+	        this.AddReferenceRule("pv_units", ValuePropertyId, "pv_lrv", CaptionPropertyId, this.ReferenceRuleMainVariableUnits, "");
+	        this.AddReferenceRule("pv_units", ValuePropertyId, "pv_urv", CaptionPropertyId, this.ReferenceRuleMainVariableUnits, "");
 	        this.AddReferenceRule("probe_type", ValuePropertyId, "pv_units", ValuePropertyId, this.ReferenceRuleSensorTypeUnits, "");
 	        this.AddReferenceRule("probe_type", ValuePropertyId, "pv_lsl", ValuePropertyId, this.ReferenceRuleSensorTypeMinSensor, "");
 	        this.AddReferenceRule("probe_type", ValuePropertyId, "pv_usl", ValuePropertyId, this.ReferenceRuleSensorTypeMaxSensor, "");
@@ -120,140 +121,139 @@ namespace ZALVORIO.IP0304.Dtm
 
         #region rules
 
-        private void ReferenceRuleSensorTypeUnits(PropertyChangedInfo propertyChangedInfo, System.Collections.Generic.IEnumerable<IParameter> referencingParameters, IParameter targetParameter, ushort targetPropertyId, object state)
+        private void ReferenceRuleSensorTypeUnits(PropertyChangedInfo propertyChangedInfo, IEnumerable<IParameter> referencingParameters, IParameter targetParameter, ushort targetPropertyId, object state)
         {
 			EnumerationOfflineParameter parameter = propertyChangedInfo.Parameter as EnumerationOfflineParameter;
 			if (parameter != null)
 			{
-				int value1 = 0;
-				switch (parameter.Value)
+				int newUnits = 0;
+				switch ((OnlineDataset.enumSensorTypes)parameter.Value)
 				{
-					case -127:
-						value1 = 36;
+					case OnlineDataset.enumSensorTypes.MULTIVOLTS:
+						newUnits = (int)UnitCode.Millivolt;
 						break;
-					case 1:
-						value1 = 37;
+					case OnlineDataset.enumSensorTypes.ohms:
+						newUnits = (int)UnitCode.Ohm;
 						break;
-					case -125:
-					case -120:
-					case -119:
-					case -118:
-					case -116:
-					case -114:
-					case 11:
-					case 12:
-					case 31:
-					case 32:
-					case 91:
-					case 92:
-					case 104:
-					case 105:
-						value1 = 32;
+					case OnlineDataset.enumSensorTypes.TC_TYPE_B:
+					case OnlineDataset.enumSensorTypes.TC_TYPE_J:
+					case OnlineDataset.enumSensorTypes.TC_TYPE_K:
+					case OnlineDataset.enumSensorTypes.TC_TYPE_N:
+					case OnlineDataset.enumSensorTypes.TC_TYPE_S:
+					case OnlineDataset.enumSensorTypes.TC_TYPE_L:
+					case OnlineDataset.enumSensorTypes.RTD_PT_50_385:
+					case OnlineDataset.enumSensorTypes.RTD_PT_100_385:
+					case OnlineDataset.enumSensorTypes.RTD_PT_50_392:
+					case OnlineDataset.enumSensorTypes.RTD_PT_100_392:
+					case OnlineDataset.enumSensorTypes.RTD_CU_50_426:
+					case OnlineDataset.enumSensorTypes.RTD_CU_100_426:
+					case OnlineDataset.enumSensorTypes.RTD_CU_50_428:
+					case OnlineDataset.enumSensorTypes.RTD_CU_100_428:
+						newUnits = (int)UnitCode.DegreesCelsius;
 						break;
 				}
-				targetParameter.SetProperty(ValuePropertyId, value1);
+				targetParameter.SetProperty(ValuePropertyId, newUnits);
 			}
         }
 
 
-        private void ReferenceRuleMainVaribleUnits(PropertyChangedInfo propertyChangedInfo, System.Collections.Generic.IEnumerable<IParameter> referencingParameters, IParameter targetParameter, ushort targetPropertyId, object state)
+        private void ReferenceRuleMainVariableUnits(PropertyChangedInfo propertyChangedInfo, IEnumerable<IParameter> referencingParameters, IParameter targetParameter, ushort targetPropertyId, object state)
         {
 			EnumerationOfflineParameter offlineParameter = propertyChangedInfo.Parameter as EnumerationOfflineParameter;
 				if (offlineParameter != null)
 				{
-					targetParameter.SetProperty(LabelPropertyId, offlineParameter.SelectedEntry.Caption);
+					targetParameter.SetProperty(CaptionPropertyId, offlineParameter.SelectedEntry.Caption);
 				}
-				return;
         }
 
 
-        private void ReferenceRuleSensorTypeMinSensor(PropertyChangedInfo propertyChangedInfo, System.Collections.Generic.IEnumerable<IParameter> referencingParameters, IParameter targetParameter, ushort targetPropertyId, object state)
+        private void ReferenceRuleSensorTypeMinSensor(PropertyChangedInfo propertyChangedInfo, IEnumerable<IParameter> referencingParameters, IParameter targetParameter, ushort targetPropertyId, object state)
         {
 			EnumerationOfflineParameter parameter = propertyChangedInfo.Parameter as EnumerationOfflineParameter;
 			if (parameter != null)
 			{
-				float value1 = 0f;
-				switch (parameter.Value)
+				float newLSL = 0f;
+				switch ((OnlineDataset.enumSensorTypes)parameter.Value)
 				{
-					case 11:
-					case 12:
-					case 31:
-					case 32:
-						value1 = -200f;
+					case OnlineDataset.enumSensorTypes.RTD_PT_50_385:
+					case OnlineDataset.enumSensorTypes.RTD_PT_100_385:
+					case OnlineDataset.enumSensorTypes.RTD_PT_50_392:
+					case OnlineDataset.enumSensorTypes.RTD_PT_100_392:
+						newLSL = -200f;
 						break;
-					case 91:
-					case 92:
-					case 104:
-					case 105:
-					case -120:
-					case -119:
-					case -118:
-					case -114:
-						value1 = -50f;
+					case OnlineDataset.enumSensorTypes.RTD_CU_50_426:
+					case OnlineDataset.enumSensorTypes.RTD_CU_100_426:
+					case OnlineDataset.enumSensorTypes.RTD_CU_50_428:
+					case OnlineDataset.enumSensorTypes.RTD_CU_100_428:
+					case OnlineDataset.enumSensorTypes.TC_TYPE_J:
+					case OnlineDataset.enumSensorTypes.TC_TYPE_K:
+					case OnlineDataset.enumSensorTypes.TC_TYPE_N:
+					case OnlineDataset.enumSensorTypes.TC_TYPE_L:
+						newLSL = -50f;
 						break;
-					case -116:
-						value1 = 100f;
+					case OnlineDataset.enumSensorTypes.TC_TYPE_S:
+						newLSL = 100f;
 						break;
-					case -125:
-						value1 = 300f;
+					case OnlineDataset.enumSensorTypes.TC_TYPE_B:
+						newLSL = 300f;
 						break;
-					case -127:
-					case 1:
-						value1 = 0f;
+					case OnlineDataset.enumSensorTypes.MULTIVOLTS:
+					case OnlineDataset.enumSensorTypes.ohms:
+						newLSL = 0f;
 						break;
 				}
-				targetParameter.SetProperty(ValuePropertyId, value1);
+				targetParameter.SetProperty(ValuePropertyId, newLSL);
 			}
         }
 
 
-        private void ReferenceRuleSensorTypeMaxSensor(PropertyChangedInfo propertyChangedInfo, System.Collections.Generic.IEnumerable<IParameter> referencingParameters, IParameter targetParameter, ushort targetPropertyId, object state)
+        private void ReferenceRuleSensorTypeMaxSensor(PropertyChangedInfo propertyChangedInfo, IEnumerable<IParameter> referencingParameters, IParameter targetParameter, ushort targetPropertyId, object state)
         {
 			EnumerationOfflineParameter parameter = propertyChangedInfo.Parameter as EnumerationOfflineParameter;
 			if (parameter != null)
 			{
-				float value1 = 0f;
-				switch (parameter.Value)
+				float newUSL = 0f;
+				switch ((OnlineDataset.enumSensorTypes)parameter.Value)
 				{
-					case 11:
-					case 12:
-					case 31:
-					case 32:
-					case -114:
-						value1 = 600f;
+					case OnlineDataset.enumSensorTypes.RTD_PT_50_385:
+					case OnlineDataset.enumSensorTypes.RTD_PT_100_385:
+					case OnlineDataset.enumSensorTypes.RTD_PT_50_392:
+					case OnlineDataset.enumSensorTypes.RTD_PT_100_392:
+					case OnlineDataset.enumSensorTypes.TC_TYPE_L:
+						newUSL = 600f;
 						break;
-					case 91:
-					case 92:
-					case 104:
-					case 105:
-						value1 = 200f;
+					case OnlineDataset.enumSensorTypes.RTD_CU_50_426:
+					case OnlineDataset.enumSensorTypes.RTD_CU_100_426:
+					case OnlineDataset.enumSensorTypes.RTD_CU_50_428:
+					case OnlineDataset.enumSensorTypes.RTD_CU_100_428:
+						newUSL = 200f;
 						break;
-					case -119:
-					case -118:
-						value1 = 1300f;
+					case OnlineDataset.enumSensorTypes.TC_TYPE_K:
+					case OnlineDataset.enumSensorTypes.TC_TYPE_N:
+						newUSL = 1300f;
 						break;
-					case -120:
-						value1 = 1100f;
+					case OnlineDataset.enumSensorTypes.TC_TYPE_J:
+						newUSL = 1100f;
 						break;
-					case -116:
-						value1 = 1700f;
+					case OnlineDataset.enumSensorTypes.TC_TYPE_S:
+						newUSL = 1700f;
 						break;
-					case -125:
-						value1 = 1800f;
+					case OnlineDataset.enumSensorTypes.TC_TYPE_B:
+						newUSL = 1800f;
 						break;
-					case -127:
-						value1 = 100f;
+					case OnlineDataset.enumSensorTypes.MULTIVOLTS:
+						newUSL = 100f;
 						break;
-					case 1:
-						value1 = 320f;
+					case OnlineDataset.enumSensorTypes.ohms:
+						newUSL = 320f;
 						break;
 				}
-				targetParameter.SetProperty(ValuePropertyId, value1);
+				targetParameter.SetProperty(ValuePropertyId, newUSL);
 			}
         }
         
         
-        private void ReferenceRuleSensorHiChanged(PropertyChangedInfo propertyChangedInfo, System.Collections.Generic.IEnumerable<IParameter> referencingParameters, IParameter targetParameter, ushort targetPropertyId, object state)
+        private void ReferenceRuleSensorHiChanged(PropertyChangedInfo propertyChangedInfo, IEnumerable<IParameter> referencingParameters, IParameter targetParameter, ushort targetPropertyId, object state)
         {
 			FloatOfflineParameter parameter = propertyChangedInfo.Parameter as FloatOfflineParameter;
 				if (parameter != null)
@@ -263,7 +263,7 @@ namespace ZALVORIO.IP0304.Dtm
 		}
 
 
-        private void ReferenceRuleSensorLoChanged(PropertyChangedInfo propertyChangedInfo, System.Collections.Generic.IEnumerable<IParameter> referencingParameters, IParameter targetParameter, ushort targetPropertyId, object state)
+        private void ReferenceRuleSensorLoChanged(PropertyChangedInfo propertyChangedInfo, IEnumerable<IParameter> referencingParameters, IParameter targetParameter, ushort targetPropertyId, object state)
         {
 			FloatOfflineParameter parameter = propertyChangedInfo.Parameter as FloatOfflineParameter;
 				if (parameter != null)
@@ -273,7 +273,7 @@ namespace ZALVORIO.IP0304.Dtm
 		}
 
 
-        private void ReferenceRuleSetFloatValue(PropertyChangedInfo propertyChangedInfo, System.Collections.Generic.IEnumerable<IParameter> referencingParameters, IParameter targetParameter, ushort targetPropertyId, object state)
+        private void ReferenceRuleSetFloatValue(PropertyChangedInfo propertyChangedInfo, IEnumerable<IParameter> referencingParameters, IParameter targetParameter, ushort targetPropertyId, object state)
         {
 			FloatOfflineParameter parameter = propertyChangedInfo.Parameter as FloatOfflineParameter;
 				if (parameter != null)

@@ -77,7 +77,7 @@ namespace ZALVORIO.IP0304.Dtm {
       AddFloatParameter("pv_minimum_span", T("pv_minimum_span"), 0.0f, C(string.Empty), false, true, false, true);
       
       //Sensor Setup
-      var pv_sensor_cnx = new List<EnumerationEntry>
+      var probe_types = new List<EnumerationEntry>
       {
             new EnumerationEntry((short)enumSensorTypes.RTD_PT_100_385, T("ptp_RTD_PT_100_385")),            
             new EnumerationEntry((short)enumSensorTypes.RTD_PT_50_385, T("ptp_RTD_PT_50_385")),
@@ -97,19 +97,19 @@ namespace ZALVORIO.IP0304.Dtm {
             new EnumerationEntry((short)enumSensorTypes.ohms, T("ptp_ohms"))
          };
 
-      AddEnumParameter("probe_type", T("probe_type"), pv_sensor_cnx, pv_sensor_cnx[0], C(string.Empty), true, true, true,true);
+      AddEnumParameter("probe_type", T("probe_type"), probe_types, probe_types[0], C(string.Empty), true, true, true,true);
 
       //Sensor connection
       var pv_connection = new List<EnumerationEntry> {
-         new EnumerationEntry((short)2, T("sensor_connection_2w")),
-         new EnumerationEntry((short)3, T("sensor_connection_3w"))
+         new EnumerationEntry(2, T("sensor_connection_2w")),
+         new EnumerationEntry(3, T("sensor_connection_3w"))
       };
 
       AddEnumParameter("sensor_connection", T("sensor_connection"), pv_connection, pv_connection[0], C(string.Empty), true, true, true, true);
       AddFloatParameter("two_wire_resistance", T("two_wire_resistance"), 0.0f, T("ohm"), true, true, true, true);
       
       var pv_units = new List<EnumerationEntry> {
-                new EnumerationEntry((short) 0, C("-")),				
+                new EnumerationEntry(0, C("-")),				
 				new EnumerationEntry((short) UnitCode.DegreesCelsius, C("°C")),
                 new EnumerationEntry((short) UnitCode.Millivolt, T("milli_volts")),
                 new EnumerationEntry((short) UnitCode.Ohm, T("ohm"))
@@ -123,7 +123,7 @@ namespace ZALVORIO.IP0304.Dtm {
       AddFloatParameter("pv_damping_value", T("pv_damping_value"), 3.0f, T("sec"), true, true, true, true);
 
       var transfer_function = new List<EnumerationEntry> {
-         new EnumerationEntry((short)0, T("linear") )         
+         new EnumerationEntry(0, T("linear") )         
       };
 
       AddEnumParameter("transfer_function", T("transfer_function"), transfer_function, transfer_function[0], C(string.Empty), false, true, false, true);
@@ -136,28 +136,28 @@ namespace ZALVORIO.IP0304.Dtm {
 
 
       var ldir = new List<EnumerationEntry> {
-         new EnumerationEntry((short)1 , T("iout_type_4_20") ),
-         new EnumerationEntry((short)3 , T("iout_type_20_4") )
+         new EnumerationEntry(1 , T("iout_type_4_20") ),
+         new EnumerationEntry(3 , T("iout_type_20_4") )
       };
 
       AddEnumParameter("iout_type", T("iout_type"), ldir, ldir[0], C(string.Empty), true, true, true, true);
 
       // Alarm code
       var alarms = new List<EnumerationEntry> {
-         new EnumerationEntry((short)0 , T("loop_alarm_code_hi") ),
-         new EnumerationEntry((short)1 , T("loop_alarm_code_lo") ),
-         new EnumerationEntry((short)-16 , T("loop_alarm_code_off") )
+         new EnumerationEntry(0 , T("loop_alarm_code_hi") ),
+         new EnumerationEntry(1 , T("loop_alarm_code_lo") ),
+         new EnumerationEntry(-16 , T("loop_alarm_code_off") )
       };
 
       AddEnumParameter("loop_alarm_code", T("loop_alarm_code"), alarms, alarms[1], C(string.Empty), true, true, true, true);
 
-      FloatOnlineParameter LoopCurretnAlarmLow = AddFloatParameter("iout_alarm_low_value", T("iout_alarm_low_value"), 3.70f, T("milli_amperes"), true, true, true, true);
-      LoopCurretnAlarmLow.MinimumValue = 3.7f;
-      LoopCurretnAlarmLow.MaximumValue = 3.8f;
+      FloatOnlineParameter loopCurrentAlarmLow = AddFloatParameter("iout_alarm_low_value", T("iout_alarm_low_value"), 3.70f, T("milli_amperes"), true, true, true, true);
+      loopCurrentAlarmLow.MinimumValue = 3.7f;
+      loopCurrentAlarmLow.MaximumValue = 3.8f;
 
-      FloatOnlineParameter LoopCurretnAlarmHi = AddFloatParameter("iout_alarm_high_value", T("iout_alarm_high_value"), 22.50f, T("milli_amperes"), true, true, true, true);
-      LoopCurretnAlarmHi.MinimumValue = 20.0f;
-      LoopCurretnAlarmHi.MaximumValue = 23.0f;
+      FloatOnlineParameter loopCurrentAlarmHigh = AddFloatParameter("iout_alarm_high_value", T("iout_alarm_high_value"), 22.50f, T("milli_amperes"), true, true, true, true);
+      loopCurrentAlarmHigh.MinimumValue = 20.0f;
+      loopCurrentAlarmHigh.MaximumValue = 23.0f;
 
 
 
@@ -166,12 +166,12 @@ namespace ZALVORIO.IP0304.Dtm {
       AddReferenceRule("probe_type", (ushort)ParameterPropertyIds.ValueId, "pv_units", (ushort)ParameterPropertyIds.ValueId, ReferenceRuleSensorTypeUnits, "");
 
       // When the main sensor unit is changed, the captions of the range values and sensor limits need to be changed too
-      AddReferenceRule("pv_units", (ushort)ParameterPropertyIds.ValueId, "pv_lrv", (ushort)ParameterPropertyIds.CaptionId, ReferenceRuleMainVaribleUnits, "");
-      AddReferenceRule("pv_units", (ushort)ParameterPropertyIds.ValueId, "pv_urv", (ushort)ParameterPropertyIds.CaptionId, ReferenceRuleMainVaribleUnits, "");
-      AddReferenceRule("pv_units", (ushort)ParameterPropertyIds.ValueId, "pv", (ushort)ParameterPropertyIds.CaptionId, ReferenceRuleMainVaribleUnits, "");
-      AddReferenceRule("pv_units", (ushort)ParameterPropertyIds.ValueId, "pv_lsl", (ushort)ParameterPropertyIds.CaptionId, ReferenceRuleMainVaribleUnits, "");
-      AddReferenceRule("pv_units", (ushort)ParameterPropertyIds.ValueId, "pv_usl", (ushort)ParameterPropertyIds.CaptionId, ReferenceRuleMainVaribleUnits, "");
-      AddReferenceRule("pv_units", (ushort)ParameterPropertyIds.ValueId, "pv_minimum_span", (ushort)ParameterPropertyIds.CaptionId, ReferenceRuleMainVaribleUnits, "");
+      AddReferenceRule("pv_units", (ushort)ParameterPropertyIds.ValueId, "pv_lrv", (ushort)ParameterPropertyIds.CaptionId, ReferenceRuleMainVariableUnits, "");
+      AddReferenceRule("pv_units", (ushort)ParameterPropertyIds.ValueId, "pv_urv", (ushort)ParameterPropertyIds.CaptionId, ReferenceRuleMainVariableUnits, "");
+      AddReferenceRule("pv_units", (ushort)ParameterPropertyIds.ValueId, "pv", (ushort)ParameterPropertyIds.CaptionId, ReferenceRuleMainVariableUnits, "");
+      AddReferenceRule("pv_units", (ushort)ParameterPropertyIds.ValueId, "pv_lsl", (ushort)ParameterPropertyIds.CaptionId, ReferenceRuleMainVariableUnits, "");
+      AddReferenceRule("pv_units", (ushort)ParameterPropertyIds.ValueId, "pv_usl", (ushort)ParameterPropertyIds.CaptionId, ReferenceRuleMainVariableUnits, "");
+      AddReferenceRule("pv_units", (ushort)ParameterPropertyIds.ValueId, "pv_minimum_span", (ushort)ParameterPropertyIds.CaptionId, ReferenceRuleMainVariableUnits, "");
 
       // When the probe type is changed, we need to set the correct main LSL
       AddReferenceRule("probe_type", (ushort)ParameterPropertyIds.ValueId, "pv_lsl", (ushort)ParameterPropertyIds.ValueId, ReferenceRuleSensorTypeMinSensor, "");
@@ -204,27 +204,27 @@ namespace ZALVORIO.IP0304.Dtm {
         if (sourceQualifier != null)
         {
             int newUnits = 0;
-            switch( sourceQualifier.Value )
+            switch ((enumSensorTypes)sourceQualifier.Value)
             {
-                case 11:
-                case 12:                    
-                case 31:
-                case 32:
-                case 91:
-                case 92:
-                case 104:
-                case 105:
+                case enumSensorTypes.RTD_PT_50_385:
+                case enumSensorTypes.RTD_PT_100_385:                    
+                case enumSensorTypes.RTD_PT_50_392:
+                case enumSensorTypes.RTD_PT_100_392:
+                case enumSensorTypes.RTD_CU_50_426:
+                case enumSensorTypes.RTD_CU_100_426:
+                case enumSensorTypes.RTD_CU_50_428:
+                case enumSensorTypes.RTD_CU_100_428:
                     newUnits = (int)UnitCode.DegreesCelsius; break;
-                case -127:
+                case enumSensorTypes.MULTIVOLTS:
                     newUnits = (int)UnitCode.Millivolt; break;
-                case -125:
-                case -120:
-                case -119:
-                case -118:
-                case -116:
-                case -114:
+                case enumSensorTypes.TC_TYPE_B:
+                case enumSensorTypes.TC_TYPE_J:
+                case enumSensorTypes.TC_TYPE_K:
+                case enumSensorTypes.TC_TYPE_N:
+                case enumSensorTypes.TC_TYPE_S:
+                case enumSensorTypes.TC_TYPE_L:
                     newUnits = (int)UnitCode.DegreesCelsius; break;
-                case 1:
+                case enumSensorTypes.ohms:
                     newUnits = (int)UnitCode.Ohm; break;
                }
 
@@ -233,7 +233,7 @@ namespace ZALVORIO.IP0304.Dtm {
         }
     }
 
-    private void ReferenceRuleMainVaribleUnits(PropertyChangedInfo propertyChangedInfo, IEnumerable<IParameter> referencingParameters, IParameter targetParameter, ushort targetPropertyId, object state)
+    private void ReferenceRuleMainVariableUnits(PropertyChangedInfo propertyChangedInfo, IEnumerable<IParameter> referencingParameters, IParameter targetParameter, ushort targetPropertyId, object state)
     {
         var sourceQualifier = propertyChangedInfo.Parameter as EnumerationOnlineParameter;
         if (sourceQualifier != null && sourceQualifier.SelectedEntry != null)
@@ -249,35 +249,35 @@ namespace ZALVORIO.IP0304.Dtm {
         if (sourceQualifier != null)
         {
             float newLSL = 0.0f;
-            switch( sourceQualifier.Value )
+            switch ((enumSensorTypes)sourceQualifier.Value)
             {
-                case 11:
-                case 12:
-                case 31:
-                case 32:
+                case enumSensorTypes.RTD_PT_50_385:
+                case enumSensorTypes.RTD_PT_100_385:
+                case enumSensorTypes.RTD_PT_50_392:
+                case enumSensorTypes.RTD_PT_100_392:
                     newLSL = -200; break;
-                case 91:
-                case 92:
-                case 104:
-                case 105:
+                case enumSensorTypes.RTD_CU_50_426:
+                case enumSensorTypes.RTD_CU_100_426:
+                case enumSensorTypes.RTD_CU_50_428:
+                case enumSensorTypes.RTD_CU_100_428:
                     newLSL = -50; break;
                     
 
-                case -125:
+                case enumSensorTypes.TC_TYPE_B:
                     newLSL = 300; break;
-                case -120:
+                case enumSensorTypes.TC_TYPE_J:
                     newLSL = -50; break;
-                case -119:
+                case enumSensorTypes.TC_TYPE_K:
                     newLSL = -50; break;
-                case -118:
+                case enumSensorTypes.TC_TYPE_N:
                     newLSL = -50; break;
-                case -116:
+                case enumSensorTypes.TC_TYPE_S:
                     newLSL = 100; break;
-                case -114:
+                case enumSensorTypes.TC_TYPE_L:
                     newLSL = -50; break;
-                case -127:
+                case enumSensorTypes.MULTIVOLTS:
                     newLSL = 0; break;
-                case 1:
+                case enumSensorTypes.ohms:
                     newLSL = 0; break;
             }
 
@@ -291,35 +291,35 @@ namespace ZALVORIO.IP0304.Dtm {
         if (sourceQualifier != null)
         {
             float newUSL = 0.0f;
-            switch( sourceQualifier.Value )
+            switch ((enumSensorTypes)sourceQualifier.Value)
             {
-                case 11:
-                case 12:
-                case 31:
-                case 32:
+                case enumSensorTypes.RTD_PT_50_385:
+                case enumSensorTypes.RTD_PT_100_385:
+                case enumSensorTypes.RTD_PT_50_392:
+                case enumSensorTypes.RTD_PT_100_392:
                     newUSL = 600; break;                
-                case 91:
-                case 92:
-                case 104:
-                case 105:
+                case enumSensorTypes.RTD_CU_50_426:
+                case enumSensorTypes.RTD_CU_100_426:
+                case enumSensorTypes.RTD_CU_50_428:
+                case enumSensorTypes.RTD_CU_100_428:
                     newUSL = 200; break;
                     
 
-                case -125:
+                case enumSensorTypes.TC_TYPE_B:
                     newUSL = 1800; break;
-                case -120:
+                case enumSensorTypes.TC_TYPE_J:
                     newUSL = 1100; break;
-                case -119:
+                case enumSensorTypes.TC_TYPE_K:
                     newUSL = 1300; break;
-                case -118:
+                case enumSensorTypes.TC_TYPE_N:
                     newUSL = 1300; break;
-                case -116:
+                case enumSensorTypes.TC_TYPE_S:
                     newUSL = 1700; break;
-                case -114:
+                case enumSensorTypes.TC_TYPE_L:
                     newUSL = 600; break;
-                case -127:
+                case enumSensorTypes.MULTIVOLTS:
                     newUSL = 100; break;
-                case 1:
+                case enumSensorTypes.ohms:
                     newUSL = 320; break;
             }
             
@@ -334,33 +334,33 @@ namespace ZALVORIO.IP0304.Dtm {
         if (sourceQualifier != null)
         {
             float newDelta = 0.0f;
-            switch( sourceQualifier.Value )
+            switch ((enumSensorTypes)sourceQualifier.Value)
             {                
-            case 11:
-                case 12:
-                case 31:
-                case 32:
-                case 91:
-                case 92:
-                case 104:
-                case 105:
+            case enumSensorTypes.RTD_PT_50_385:
+                case enumSensorTypes.RTD_PT_100_385:
+                case enumSensorTypes.RTD_PT_50_392:
+                case enumSensorTypes.RTD_PT_100_392:
+                case enumSensorTypes.RTD_CU_50_426:
+                case enumSensorTypes.RTD_CU_100_426:
+                case enumSensorTypes.RTD_CU_50_428:
+                case enumSensorTypes.RTD_CU_100_428:
                     newDelta = 10; break;                    
                     
-                case -125:
+                case enumSensorTypes.TC_TYPE_B:
                     newDelta = 100; break;
-                case -120:
+                case enumSensorTypes.TC_TYPE_J:
                     newDelta = 50; break;
-                case -119:
+                case enumSensorTypes.TC_TYPE_K:
                     newDelta = 50; break;
-                case -118:
+                case enumSensorTypes.TC_TYPE_N:
                     newDelta = 50; break;
-                case -116:
+                case enumSensorTypes.TC_TYPE_S:
                     newDelta = 100; break;
-                case -114:
+                case enumSensorTypes.TC_TYPE_L:
                     newDelta = 50; break;
-                case -127:
+                case enumSensorTypes.MULTIVOLTS:
                     newDelta = 10; break;
-                case 1:
+                case enumSensorTypes.ohms:
                     newDelta = 10; break;
             }
 
