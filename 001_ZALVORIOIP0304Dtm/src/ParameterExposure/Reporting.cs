@@ -55,9 +55,9 @@ namespace ZALVORIO.IP0304.Dtm.ParameterExposure
             }
 
             // Create columns
-            standardReport.AddColumn(2, T("Parameter"));
-            standardReport.AddColumn(17, T("Value"));
-            standardReport.AddColumn(3, T("Unit"));
+            standardReport.AddColumn((ushort)ParameterPropertyIds.LabelId, T("Parameter"));
+            standardReport.AddColumn((ushort)ParameterPropertyIds.ValueId, T("Value"));
+            standardReport.AddColumn((ushort)ParameterPropertyIds.CaptionId, T("Unit"));
 
             AddExecutableReport(null, standardReport);
         }

@@ -20,8 +20,8 @@ namespace MmSoftware.DtmManager.Communication.Hart
     /// </summary>
     public class HartBusMappingJobMod : BusMappingJobBase
     {
-        private const ushort SecurityInsecurePropertyId = 6;
-        private const ushort SecurityErrorInformationPropertyId = 14;
+        private const ushort SecurityInsecurePropertyId = (ushort)ParameterPropertyIds.InsecureId;
+        private const ushort SecurityErrorInformationPropertyId = (ushort)ParameterPropertyIds.ErrorInformationId;
 
         private readonly IEnumerable<HartCommand> _hartCommands;
         private readonly HartErrorCodeList _errorResponseCodes;
