@@ -130,7 +130,7 @@ namespace MmSoftware.DtmManager.Communication.Hart
     using MmSoftware.DtmManager.Parameter;
     using MmSoftware.DtmManager.Parameter.Types;
 
-    /// <summary>HART data formats; the first names of the bus mapping are aliases of the job's.</summary>
+    /// <summary>HART data formats.</summary>
     public enum HartCommandDataFormat
     {
         FloatFormat,
@@ -141,14 +141,7 @@ namespace MmSoftware.DtmManager.Communication.Hart
         PackedAsciiStringFormat,
         Latin1StringFormat,
         TimeFormat,
-        DateFormat,
-        Float = FloatFormat,
-        Unsigned = UnsignedIntegerFormat,
-        PackedAscii = PackedAsciiStringFormat,
-        Ascii = Latin1StringFormat,
-        CompressedDate = DateFormat,
-        Enum = BitEnumeratedFormat,
-        enumeration = IntegerFormat
+        DateFormat
     }
 
     public class HartErrorCodeList : List<int>
