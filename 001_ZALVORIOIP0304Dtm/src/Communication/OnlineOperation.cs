@@ -3,10 +3,13 @@ using System.Linq;
 using Fdt;
 using Fdt.Dtm;
 using Fdt.Dtm.CommonComponent.Infrastructure.DtmOperations;
+using Fdt.Frame.AuditTrail;
 using MmSoftware.DtmManager.Communication;
 using MmSoftware.DtmManager.DtmUiMessages;
 using MmSoftware.DtmManager.FdtIntegration;
 using MmSoftware.DtmManager.Parameter;
+using MmSoftware.DtmManager.Parameter.Interfaces.Base;
+using MmSoftware.DtmManager.Parameter.Types;
 
 namespace ZALVORIO.IP0304.Dtm.Communication
 {
@@ -28,7 +31,7 @@ namespace ZALVORIO.IP0304.Dtm.Communication
 
         #region Read Process Data
 
-        protected override void ReadDataFromDevice(ManualDtmOperation operation, DtmOperationCancellationToken token, Fdt.ProgressCallback progressCallback)
+        protected override void ReadDataFromDevice(ManualDtmOperation operation, DtmOperationCancellationToken token, ProgressCallback progressCallback)
         {
             if (operation == null)
                 throw new ArgumentNullException("operation");
@@ -106,7 +109,7 @@ namespace ZALVORIO.IP0304.Dtm.Communication
 
         #region Write Process Data
 
-        protected override void WriteDataToDevice(ManualDtmOperation operation, DtmOperationCancellationToken token, Fdt.ProgressCallback progressCallback)
+        protected override void WriteDataToDevice(ManualDtmOperation operation, DtmOperationCancellationToken token, ProgressCallback progressCallback)
         {
             if (operation == null)
                 throw new ArgumentNullException("operation");
@@ -123,8 +126,8 @@ namespace ZALVORIO.IP0304.Dtm.Communication
                 {
                     token.ThrowIfCancellationRequested();
 
-                    var onlineValueProperties = onlineParameter as MmSoftware.DtmManager.Parameter.Interfaces.Base.IValueProperties;
-                    var offlineValueProperties = offlineParameterAccess.AllParameters.FirstOrDefault(p => p.Id == onlineParameter.Id) as MmSoftware.DtmManager.Parameter.Interfaces.Base.IValueProperties;
+                    var onlineValueProperties = onlineParameter as IValueProperties;
+                    var offlineValueProperties = offlineParameterAccess.AllParameters.FirstOrDefault(p => p.Id == onlineParameter.Id) as IValueProperties;
                     if (onlineValueProperties != null && offlineValueProperties != null)
                     {
                         var onlineParameterOriginalValue = CreateParameterDescription(onlineParameter);
@@ -189,7 +192,7 @@ namespace ZALVORIO.IP0304.Dtm.Communication
 
         #region Read Device Status
 
-        protected override void ReadDeviceStatus(ManualDtmOperation<DeviceStatus> operation, Fdt.ProgressCallback progressCallback)
+        protected override void ReadDeviceStatus(ManualDtmOperation<DeviceStatus> operation, ProgressCallback progressCallback)
         {
             if (operation == null)
                 throw new ArgumentNullException("operation");
@@ -203,7 +206,7 @@ namespace ZALVORIO.IP0304.Dtm.Communication
 
         protected override SupportedTransfer GetSupportedTransfers()
         {
-            return Fdt.Dtm.SupportedTransfer.Upload | Fdt.Dtm.SupportedTransfer.Download;
+            return SupportedTransfer.Upload | SupportedTransfer.Download;
         }
 
         #endregion
@@ -214,59 +217,59 @@ namespace ZALVORIO.IP0304.Dtm.Communication
             {
                 token.ThrowIfCancellationRequested();
 
-                if (sourceParameter is MmSoftware.DtmManager.Parameter.Interfaces.Base.IBaseProperties &&
-                    sourceParameter is MmSoftware.DtmManager.Parameter.Interfaces.Base.IValueProperties &&
-                    sourceParameter is MmSoftware.DtmManager.Parameter.Interfaces.Base.IOnlineProperties)
+                if (sourceParameter is IBaseProperties &&
+                    sourceParameter is IValueProperties &&
+                    sourceParameter is IOnlineProperties)
                 {
                     //find target parameter in offline dataset
                     var targetParameter = DeviceModel.OfflineDataset.ParameterAccess
                         .AllParameters
                         .FirstOrDefault(p => p.Id == sourceParameter.Id);
 
-                    if (targetParameter is MmSoftware.DtmManager.Parameter.Interfaces.Base.IBaseProperties && targetParameter is MmSoftware.DtmManager.Parameter.Interfaces.Base.IValueProperties)
+                    if (targetParameter is IBaseProperties && targetParameter is IValueProperties)
                     {
-                        if (!((MmSoftware.DtmManager.Parameter.Interfaces.Base.IBaseProperties)sourceParameter).IsValid ||
-                            ((MmSoftware.DtmManager.Parameter.Interfaces.Base.IOnlineProperties)sourceParameter).IsInsecure)
+                        if (!((IBaseProperties)sourceParameter).IsValid ||
+                            ((IOnlineProperties)sourceParameter).IsInsecure)
                         {
                             DeviceModel.DtmComponent.Logger.LogError(this, $"Failed to synchronize OnlineDataset and OfflineDataset, parameter {sourceParameter.Id} in OnlineDataset is invalid or insecure.");
                             throw new InvalidOperationException($"Parameter {sourceParameter.Id} in OnlineDataset is invalid or insecure.");
                         }
 
-                        ((MmSoftware.DtmManager.Parameter.Interfaces.Base.IValueProperties)targetParameter).SetValue(((MmSoftware.DtmManager.Parameter.Interfaces.Base.IValueProperties)sourceParameter).GetValue());
+                        ((IValueProperties)targetParameter).SetValue(((IValueProperties)sourceParameter).GetValue());
                     }
                 }
             }
         }
 
-        private Fdt.Frame.AuditTrail.ParameterDescription CreateParameterDescription(MmSoftware.DtmManager.Parameter.Types.IParameter parameter)
+        private ParameterDescription CreateParameterDescription(IParameter parameter)
         {
             var id = parameter.Id;
             var value = @"?";
             var unit = @"?";
             var descriptor = @"?";
 
-            var baseProperties = parameter as MmSoftware.DtmManager.Parameter.Interfaces.Base.IBaseProperties;
+            var baseProperties = parameter as IBaseProperties;
             if (baseProperties != null)
             {
                 unit = DeviceModel.ResourceProvider.TranslateToken(baseProperties.Unit);
                 descriptor = DeviceModel.ResourceProvider.TranslateToken(baseProperties.Label);
             }
 
-            var onlineProperties = parameter as MmSoftware.DtmManager.Parameter.Interfaces.Base.IOnlineProperties;
+            var onlineProperties = parameter as IOnlineProperties;
             if (onlineProperties != null && onlineProperties.IsInsecure)
             {
                 value = @"?";
             }
             else
             {
-                var valueProperties = parameter as MmSoftware.DtmManager.Parameter.Interfaces.Base.IValueProperties;
+                var valueProperties = parameter as IValueProperties;
                 if (valueProperties != null)
                 {
                     value = valueProperties.GetValue().ToString();
                 }
             }
 
-            return new Fdt.Frame.AuditTrail.ParameterDescription(id, value, unit) { Descriptor = descriptor };
+            return new ParameterDescription(id, value, unit) { Descriptor = descriptor };
         }
     }
 }

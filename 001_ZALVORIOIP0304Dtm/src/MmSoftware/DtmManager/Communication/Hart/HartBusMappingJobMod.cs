@@ -220,7 +220,7 @@ namespace MmSoftware.DtmManager.Communication.Hart
 
         private bool IsInsecureParameter(String parameterId)
         {
-            MmSoftware.DtmManager.Parameter.Types.IParameter parameter = WorkingCopy.ParameterAccess.GetParameter(parameterId);
+            IParameter parameter = WorkingCopy.ParameterAccess.GetParameter(parameterId);
             if (parameter != null && parameter.TryGetValue<bool>(SecurityInsecurePropertyId, false))
             {
                 return true;
@@ -635,7 +635,7 @@ namespace MmSoftware.DtmManager.Communication.Hart
 
         private void SetParameterToInsecure(String parameterId, String errorInfo)
         {
-            MmSoftware.DtmManager.Parameter.Types.IParameter parameter = WorkingCopy.ParameterAccess.GetParameter(parameterId);
+            IParameter parameter = WorkingCopy.ParameterAccess.GetParameter(parameterId);
             if (parameter != null)
             {
                 if (parameter.HasProperty(SecurityInsecurePropertyId))
