@@ -64,7 +64,7 @@ namespace ZALVORIO.IP0304.Dtm.Tests
             Assert.True(Eventually(() => status.maintenance_required.IsChecked, 3000));
 
             status.PageControlUnloaded();
-            Thread.Sleep(1500);
+            Thread.Sleep(3000);
             _device.Data[48][6] = 0x00;
             Assert.False(Eventually(() => !status.maintenance_required.IsChecked, 2500));
         }
