@@ -181,7 +181,7 @@ namespace MmSoftware.DtmManager.Communication.Hart
                     continue;
                 }
 
-                var prereadIItems = new List<String>();
+                var prereadItems = new List<String>();
                 foreach (HartCommandData commandData in writeCommand.RequestData)
                 {
                     var parameterCommandData = commandData as HartParameterCommandData;
@@ -200,18 +200,18 @@ namespace MmSoftware.DtmManager.Communication.Hart
                         continue;
                     }
 
-                    if (prereadIItems.Exists(item => item == parameterCommandData.ParameterId))
+                    if (prereadItems.Exists(item => item == parameterCommandData.ParameterId))
                     {
                         continue;
                     }
 
-                    prereadIItems.Add(parameterCommandData.ParameterId);
+                    prereadItems.Add(parameterCommandData.ParameterId);
                 }
 
-                if (prereadIItems.Count > 0)
+                if (prereadItems.Count > 0)
                 {
-                    _writeAndPrereadMapping.Add(writeRequest.ParameterId, prereadIItems);
-                    list.AddRange(prereadIItems);
+                    _writeAndPrereadMapping.Add(writeRequest.ParameterId, prereadItems);
+                    list.AddRange(prereadItems);
                 }
             }
 
@@ -402,8 +402,7 @@ namespace MmSoftware.DtmManager.Communication.Hart
                 return 0;
             }
 
-            int byteValue = dataBitLength % 8;
-            return 8 - byteValue;
+            return 8 - dataBitLength % 8;
         }
 
         private byte[] GetByteData(object value, int bitLength, HartCommandDataFormat format)
